@@ -1,0 +1,7 @@
+namespace FourWordsAndroid.Utils
+{
+public interface IHandleBackKeyPress
+{
+    void HandleBackKeyPress();
+}
+}
