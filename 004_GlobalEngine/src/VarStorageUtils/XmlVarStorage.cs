@@ -6,21 +6,20 @@ using GlobalEngine.Helpers;
 
 namespace GlobalEngine.VarStorageUtils
 {
-	public class XmlVarStorage : VarStorage
+	public class XmlVarStorage(string storagePath, bool isIsolatedStoragePath) : VarStorage(storagePath)
 	{
-		private readonly bool _isIsolatedStoragePath = false;
-
-		public XmlVarStorage(string storagePath, bool isIsolatedStoragePath) : base(storagePath)
-		{
-			_isIsolatedStoragePath = isIsolatedStoragePath;
-		}
+		// Set by its initializer, which runs before the base constructor loads the values.
+		private readonly bool _isIsolatedStoragePath = isIsolatedStoragePath;
 
 		protected override List<StorageVar> GetStorageVarsFromDisk()
 		{
-			// Isolated-storage files are read straight as a list, while other paths are parsed as
-			// a "Vars" document.
+			// Isolated-storage files are read back in the "Vars" shape SaveToDisk writes, while
+			// other paths are parsed as a "Vars" document from the content.
 			if (_isIsolatedStoragePath)
-				return FileHelper.ReadObjFromXml<List<StorageVar>>(StoragePath);
+			{
+				var saved = FileHelper.ReadObjFromXml<StorageVarsList>(StoragePath);
+				return saved == null ? new List<StorageVar>() : saved.StorageVars;
+			}
 
 			StorageVarsList storageVarsList;
 			XDocument xmlDocument = FileHelper.LoadXDoc(StoragePath);
