@@ -283,6 +283,9 @@ namespace GlobalEngine.Base
             if (parentSyncType.Length == 0)
                 throw new Exception("No sync types passed");
             SetParentToNull();
+            // Transform follows the parent's position, rotation and size together.
+            if (parentSyncType.Contains(ParentSyncType.Transform))
+                parentSyncType = new[] { ParentSyncType.Position, ParentSyncType.Rotation, ParentSyncType.Size };
 
             Parent = parent;
 

@@ -82,9 +82,10 @@ namespace GlobalEngine.Modifiers {
                 }
             }
             else if (ElapsedTime >= Duration) {
-                // The offset was already taken back above, so this subtracts it a second time.
+                // The offset was already taken back above; only the origins are restored.
                 foreach (IBounded target in EffectTargetTyped) {
-                    target.BoundingBox.Center -= prevAppliedOffset;
+                    target.BoundingBox.OriginNormalized = oldTargetOrigins[0];
+                    oldTargetOrigins.RemoveAt(0);
                 }
 
                 InvokeFinished();

@@ -3,6 +3,7 @@ using GlobalEngine.Base;
 using GlobalEngine.Helpers;
 using GlobalEngine.TouchInput;
 using Microsoft.Xna.Framework;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace GlobalEngine.UI
 {

@@ -6,6 +6,8 @@ using Microsoft.Xna.Framework.Graphics;
 using GlobalEngine.Base;
 using GlobalEngine.Helpers;
 using GlobalEngine.Visual;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace GlobalEngine.UI
 {

@@ -15,7 +15,7 @@ namespace GlobalEngine.UI
     /// Graph with scaled horizontal gridlines, y-axis labels on the left and a title between the
     /// two lowest lines, all laid out again whenever the size changes.
     /// </summary>
-    public class LabeledGraph : IComponent
+    public class LabeledGraph : IComponent, IInitializable
     {
         private bool _enforceSizeRatio;
         private Vector2 _sizeRatio;

@@ -9,6 +9,7 @@ using GlobalEngine.Modifiers;
 using System.Threading;
 using Microsoft.Xna.Framework.Input.Touch;
 using BoundingBox = GlobalEngine.Base.BoundingBox;
+using MathHelper = Microsoft.Xna.Framework.MathHelper;
 
 namespace GlobalEngine.UI
 {
@@ -77,7 +78,7 @@ namespace GlobalEngine.UI
             _modifiersManager.Update(elapsedGameTime);
 
             _scroller.Update(elapsedGameTime);
-            if (_scrollBox.State != ScrollBoxState.None)
+            if (_scrollBox.State != ScrollBoxState.Idle)
             {
                 LayoutScroller();
                 // Lays out one more time after scrolling stops so that the last movement is
@@ -221,7 +222,7 @@ namespace GlobalEngine.UI
 
             // Content that fits in the view hides the scroller from the start when fading is
             // enabled. This comes after LayoutScroller, which resets the alpha to 1.
-            if (FadeOutEnabled && _scrollBox.State == ScrollBoxState.None && _scrollBox.Content.BoundingBox.Height <= _scrollBox.BoundingBox.Height)
+            if (FadeOutEnabled && _scrollBox.State == ScrollBoxState.Idle && _scrollBox.Content.BoundingBox.Height <= _scrollBox.BoundingBox.Height)
                 _scrollerAlpha = 0;
         }
 

@@ -2,6 +2,8 @@ using System;
 using GlobalEngine.Base;
 using Microsoft.Xna.Framework;
 using GlobalEngine.Helpers;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using MathHelper = GlobalEngine.Helpers.MathHelper;
 
 namespace GlobalEngine.UI
 {

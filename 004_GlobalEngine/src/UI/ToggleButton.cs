@@ -4,6 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using GlobalEngine.Visual;
 using GlobalEngine.TouchInput;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace GlobalEngine.UI
 {

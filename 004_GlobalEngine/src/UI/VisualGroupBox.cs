@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GlobalEngine.Base;
 using Microsoft.Xna.Framework;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace GlobalEngine.UI
 {

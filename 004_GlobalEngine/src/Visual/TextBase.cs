@@ -3,6 +3,7 @@ using GlobalEngine.Base;
 using GlobalEngine.Helpers;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace GlobalEngine.Visual
 {

@@ -2,6 +2,7 @@ using System;
 using GlobalEngine.Base;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace GlobalEngine.Visual
 {

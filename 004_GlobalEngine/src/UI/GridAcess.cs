@@ -1,0 +1,8 @@
+namespace GlobalEngine.UI
+{
+    public enum GridAcess
+    {
+        Row,
+        Column
+    }
+}

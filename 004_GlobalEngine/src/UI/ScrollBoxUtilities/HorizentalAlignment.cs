@@ -1,0 +1,9 @@
+namespace GlobalEngine.UI.ScrollBoxUtilities
+{
+    public enum HorizentalAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace GlobalEngine.UI.ScrollBoxUtilities
+{
+    public enum ScrollBoxState
+    {
+        Idle,
+        Dragging,
+        Decelerating,
+        ElasticPosReturn
+    }
+}

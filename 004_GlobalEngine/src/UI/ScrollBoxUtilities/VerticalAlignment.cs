@@ -1,0 +1,9 @@
+namespace GlobalEngine.UI.ScrollBoxUtilities
+{
+    public enum VerticalAlignment
+    {
+        Top,
+        Center,
+        Bottom
+    }
+}

@@ -1,0 +1,9 @@
+namespace GlobalEngine.Visual
+{
+    public enum PlaybackMode
+    {
+        Loop,
+        Once,
+        Pause
+    }
+}
