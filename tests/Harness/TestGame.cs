@@ -51,10 +51,17 @@ namespace FourWords.Tests.Harness
 
         protected override void Draw(GameTime gameTime)
         {
+            if (_canvas == null)
+                _canvas = new RenderTarget2D(GraphicsDevice, 480, 800);
+            // Drawn into a canvas that stays readable after the frame is presented.
+            GraphicsDevice.SetRenderTarget(_canvas);
             GraphicsDevice.Clear(Color.Black);
             if (OnDraw != null) OnDraw();
+            GraphicsDevice.SetRenderTarget(null);
             base.Draw(gameTime);
         }
+
+        private RenderTarget2D _canvas;
 
         /// <summary>
         /// Runs frames, each calling update with 16 ms of game time and then draw.
@@ -76,13 +83,13 @@ namespace FourWords.Tests.Harness
         }
 
         /// <summary>
-        /// The colour of one back-buffer pixel after the last frame's draw.
+        /// The colour of one pixel of what the last frame drew.
         /// </summary>
         public Color Pixel(int x, int y)
         {
-            var data = new Color[GraphicsDevice.PresentationParameters.BackBufferWidth * GraphicsDevice.PresentationParameters.BackBufferHeight];
-            GraphicsDevice.GetBackBufferData(data);
-            return data[y * GraphicsDevice.PresentationParameters.BackBufferWidth + x];
+            var data = new Color[1];
+            _canvas.GetData(0, new Rectangle(x, y, 1, 1), data, 0, 1);
+            return data[0];
         }
     }
 

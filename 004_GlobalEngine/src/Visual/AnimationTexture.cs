@@ -149,9 +149,8 @@ namespace GlobalEngine.Visual
 
 		private void AdvanceFrame()
 		{
-			// Once mode stops and fires Paused when it reaches EndFrame - 1, before EndFrame is
-			// ever shown.
-			if (CurrentFrame < EndFrame - 1)
+			// Once mode stops and fires Paused once EndFrame has been shown.
+			if (CurrentFrame < EndFrame)
 				CalculateNextFrame();
 			else if (PlayMode == PlaybackMode.Loop)
 				CalculateNextFrame();
