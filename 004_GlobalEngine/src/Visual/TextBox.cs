@@ -7,8 +7,8 @@ using Microsoft.Xna.Framework.Graphics;
 namespace GlobalEngine.Visual
 {
 	/// <summary>
-	/// Text in a box of fixed size: words wrap at the box width, and the text is scaled down when
-	/// the lines are taller than the box.
+	/// Text in a box of fixed size: lines break at "\n" and words wrap at the box width, and the
+	/// text is scaled down when the lines are taller than the box.
 	/// </summary>
 	public class TextBox : TextBase
 	{
@@ -40,19 +40,22 @@ namespace GlobalEngine.Visual
 		{
 			DrawEnabled = _text != String.Empty;
 			var lines = new StringBuilder();
-			var line = String.Empty;
-			foreach (var word in _text.Split(' '))
+			foreach (var paragraph in _text.Split('\n'))
 			{
-				var candidate = line == String.Empty ? word : line + " " + word;
-				if (line != String.Empty && SpriteFont.MeasureString(candidate).X > BoundingBox.Width)
+				var line = String.Empty;
+				foreach (var word in paragraph.Split(' '))
 				{
-					lines.Append(line).Append('\n');
-					candidate = word;
+					var candidate = line == String.Empty ? word : line + " " + word;
+					if (line != String.Empty && SpriteFont.MeasureString(candidate).X > BoundingBox.Width)
+					{
+						lines.Append(line).Append('\n');
+						candidate = word;
+					}
+					line = candidate;
 				}
-				line = candidate;
+				lines.Append(line).Append('\n');
 			}
-			lines.Append(line);
-			FormattedText = lines.ToString();
+			FormattedText = lines.ToString().TrimEnd('\n');
 
 			Vector2 textSize = SpriteFont.MeasureString(FormattedText);
 			float scale = 1;

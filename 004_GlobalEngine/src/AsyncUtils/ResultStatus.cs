@@ -1,0 +1,9 @@
+namespace GlobalEngine.AsyncUtils
+{
+    public enum ResultStatus
+    {
+        Ok,
+        Cancelled,
+        Error
+    }
+}

@@ -1,0 +1,7 @@
+namespace GlobalEngine.MsgBoxUtils {
+    public enum MessageBoxButtons {
+        Ok,
+        OKCancel,
+        YesNo
+    }
+}
