@@ -16,6 +16,7 @@ using GlobalEngine.VarStorageUtils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
+using IUpdateable = GlobalEngine.Base.IUpdateable;
 
 namespace FourWordsLibrary.Controllers
 {

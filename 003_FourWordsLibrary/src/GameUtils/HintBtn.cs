@@ -8,6 +8,10 @@ using GlobalEngine.VarStorageUtils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using GlobalEngine.Visual;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
+using IUpdateable = GlobalEngine.Base.IUpdateable;
+using IDrawable = GlobalEngine.Base.IDrawable;
 namespace FourWordsLibrary.GameUtils
 {
 	/// <summary>

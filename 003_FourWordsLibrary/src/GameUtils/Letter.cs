@@ -9,10 +9,11 @@ using GlobalEngine.TouchInput;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
 
 #endregion
 

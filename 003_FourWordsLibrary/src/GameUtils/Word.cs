@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using GlobalEngine.AssetUtils;
 using GlobalEngine.Base;
-using GlobalEngine.CharsetProvider.Texture;
 using GlobalEngine.ModifierUtils;
 using GlobalEngine.Modifiers;
 using GlobalEngine.TouchInput;

@@ -8,6 +8,9 @@ using Microsoft.Xna.Framework.Graphics;
 using System;
 using GlobalEngine.VarStorageUtils;
 using GlobalEngine;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
+using MathHelper = Microsoft.Xna.Framework.MathHelper;
 
 namespace FourWordsLibrary.HintStore
 {

@@ -6,6 +6,9 @@ using GlobalEngine.TouchInput;
 using GlobalEngine.Visual;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
+using IDrawable = GlobalEngine.Base.IDrawable;
 
 namespace FourWordsLibrary.Utils
 {

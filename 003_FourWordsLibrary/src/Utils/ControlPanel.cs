@@ -10,6 +10,7 @@ using GlobalEngine.Visual;
 using GlobalEngine.VarStorageUtils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace FourWordsLibrary.Utils
 {

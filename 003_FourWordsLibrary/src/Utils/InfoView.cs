@@ -5,9 +5,12 @@ using GlobalEngine.Helpers;
 using GlobalEngine.TouchInput;
 using GlobalEngine.UI;
 using GlobalEngine.Visual;
+using GlobalEngine.VarStorageUtils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Math = System.Math;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWordsLibrary.Utils
 {

@@ -13,6 +13,8 @@ using Microsoft.Xna.Framework;
 using GlobalEngine.Helpers;
 using FourWordsLibrary.Model;
 using GlobalEngine.VarStorageUtils;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWordsLibrary.Views
 {

@@ -14,6 +14,9 @@ using Microsoft.Xna.Framework.Graphics;
 using GlobalEngine.VarStorageUtils;
 using GlobalEngine.Visual;
 using FourWordsLibrary.GameUtils;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using MathHelper = Microsoft.Xna.Framework.MathHelper;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWordsLibrary.Views
 {

@@ -9,6 +9,7 @@ using GlobalEngine.Base;
 using GlobalEngine;
 using FourWordsLibrary.GameUtils;
 using GlobalEngine.UI;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace FourWordsLibrary.Views
 {

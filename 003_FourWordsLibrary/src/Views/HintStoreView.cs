@@ -12,6 +12,9 @@ using GlobalEngine.Visual;
 using FourWordsLibrary.HintStore;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
+using MathHelper = Microsoft.Xna.Framework.MathHelper;
 
 namespace FourWordsLibrary.Views
 {

@@ -5,6 +5,7 @@ using GlobalEngine.Base;
 using GlobalEngine.ScreenUtils;
 using GlobalEngine.TouchInput;
 using Microsoft.Xna.Framework;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace FourWordsLibrary.Views
 {

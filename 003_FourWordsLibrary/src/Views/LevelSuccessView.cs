@@ -7,6 +7,7 @@ using GlobalEngine.ScreenUtils;
 using GlobalEngine.TouchInput;
 using GlobalEngine.VarStorageUtils;
 using Microsoft.Xna.Framework;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace FourWordsLibrary.Views
 {

@@ -10,6 +10,8 @@ using GlobalEngine.TouchInput;
 using GlobalEngine.Visual;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWordsLibrary.Views
 {

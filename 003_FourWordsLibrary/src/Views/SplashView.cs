@@ -3,6 +3,7 @@ using GlobalEngine.AssetUtils;
 using GlobalEngine.Base;
 using GlobalEngine.ScreenUtils;
 using Microsoft.Xna.Framework;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 
 namespace FourWordsLibrary.Views
 {

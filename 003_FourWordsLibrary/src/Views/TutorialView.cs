@@ -7,6 +7,8 @@ using GlobalEngine.Visual;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWordsLibrary.Views
 {
