@@ -12,7 +12,6 @@ using FourWordsLibrary.Screens;
 using FourWordsLibrary.Utils;
 using FourWordsLibrary.Views;
 using GlobalEngine.Base;
-using GlobalEngine.Utils;
 
 namespace FourWordsAndroid
 {
@@ -51,7 +50,7 @@ namespace FourWordsAndroid
         {
             // Activity is the static set in Activity1.OnCreate before Run, so this cast relies on
             // that order.
-            var activity = (Activity1)Activity;
+            var activity = (Activity1)Game.Activity;
 
             _wordEngine = new WordEngine(_graphics.GraphicsDevice, Services, Content.RootDirectory, activity);
 

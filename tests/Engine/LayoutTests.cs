@@ -78,18 +78,19 @@ namespace FourWords.Tests.Engine
             Assert.Equal(new Vector2(100, 67.5f), grid.GetCellSize(2, 1));
 
             var stretched = Block(0, 0, 0, 0);
-            var centered = Block(0, 0, 20, 10);
+            var centered = Block(0, 0, 20, 40);
             var bottomLeft = Block(0, 0, 0, 0);
             grid.AddElement(stretched, new Int2(0, 0));
             grid.AddElement(centered, new Int2(2, 1), HorizentalAlign.Center, VerticalAlign.Center);
             grid.AddElement(bottomLeft, new Int2(1, 1), HorizentalAlign.Left, VerticalAlign.Bottom, new Vector2(5));
             Assert.Equal(new RectangleF(0, 0, 100, 10), stretched.BoundingBox.Rectangle);
-            Assert.Equal(new RectangleF(140, 61.25f, 20, 10), centered.BoundingBox.Rectangle);
+            // Sized elements take the largest size with their proportions that fits the cell.
+            Assert.Equal(new RectangleF(133.125f, 32.5f, 33.75f, 67.5f), centered.BoundingBox.Rectangle);
             Assert.Equal(new RectangleF(105, 15, 90, 12.5f), bottomLeft.BoundingBox.Rectangle);
 
             // Moving the grid moves its elements; resizing lays them out again.
             grid.BoundingBox.TopLeft = new Vector2(100, 100);
-            Assert.Equal(new Vector2(240, 161.25f), centered.BoundingBox.TopLeft);
+            Assert.Equal(new Vector2(233.125f, 132.5f), centered.BoundingBox.TopLeft);
             grid.BoundingBox.Width = 400;
             Assert.Equal(new RectangleF(100, 100, 200, 10), stretched.BoundingBox.Rectangle);
 

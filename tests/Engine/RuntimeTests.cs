@@ -176,34 +176,11 @@ namespace FourWords.Tests.Engine
             Assert.Equal(2, shown.Length);
         }
 
-        private class PumpContext : SynchronizationContext
-        {
-            public readonly Queue<Action> Posted = new Queue<Action>();
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                lock (Posted) Posted.Enqueue(() => d(state));
-            }
-
-            public void Pump()
-            {
-                while (true)
-                {
-                    Action next;
-                    lock (Posted)
-                    {
-                        if (Posted.Count == 0) return;
-                        next = Posted.Dequeue();
-                    }
-                    next();
-                }
-            }
-        }
-
         [Fact]
         public void AsyncActionCompletesOnTheBeginningThreadAndReportsCancel()
         {
-            var context = new PumpContext();
+            // The host stand-in's game-thread context, which runs posted work between frames.
+            var context = new Host.UiSynchronizationContext();
             var previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(context);
             try
@@ -229,7 +206,7 @@ namespace FourWords.Tests.Engine
                 for (var i = 0; i < 200 && statuses.Count < 3; i++)
                 {
                     Thread.Sleep(10);
-                    context.Pump();
+                    context.RunPosted();
                 }
 
                 Assert.Equal(3, statuses.Count);

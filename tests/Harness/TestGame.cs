@@ -27,6 +27,16 @@ namespace FourWords.Tests.Harness
             }
         }
 
+        /// <summary>
+        /// Closes the game, so that another (the app) can run; the next use opens a new one.
+        /// </summary>
+        public static void Shutdown()
+        {
+            if (_instance == null) return;
+            _instance.Dispose();
+            _instance = null;
+        }
+
         public Action<TimeSpan> OnUpdate;
         public Action OnDraw;
         public SpriteBatch SpriteBatch { get; private set; }

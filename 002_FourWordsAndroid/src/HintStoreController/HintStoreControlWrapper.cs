@@ -10,7 +10,6 @@ using GlobalEngine;
 using GlobalEngine.AsyncUtils;
 using GlobalEngine.Base;
 using GlobalEngine.MsgBoxUtils;
-using GlobalEngine.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using play.billing.v3;
@@ -122,7 +121,7 @@ namespace FourWordsAndroid.HintStoreController
 
                 if (result.HintsAdded > 0) MessageBox.Show(GameStoreBase.GetHintsAddedMsg(result.HintsAdded), MessageBoxButtons.Ok);
                 else if (result.StoreConnectResult == StoreConnectResult.NoConnection) MessageBox.Show(GameStore.GetStatusMsg(StoreConnectResult.NoConnection), MessageBoxButtons.Ok);
-                else if (result.StoreConnectResult == StoreConnectResult.Ok && result.HintsAdded == 0) MessageBox.Show("No unconsumed purchases restored. Please Ensure you have a good internet connection and restart your device.", MessageBoxButtons.Ok);
+                else if (result.StoreConnectResult == StoreConnectResult.Success && result.HintsAdded == 0) MessageBox.Show("No unconsumed purchases restored. Please Ensure you have a good internet connection and restart your device.", MessageBoxButtons.Ok);
             }
 
             private void BuyHintRequested(Object sender, HintBuyRequestEventArgs e)
@@ -197,7 +196,7 @@ namespace FourWordsAndroid.HintStoreController
                 // With no network the store closes at once, without trying to connect to billing.
                 if (!_hintStoreControl._wordEngine.NetworkHelper.GetIsNetworkAvailable())
                 {
-                    MessageBox.Show(VarStorageUtils.Consts.Get<String>("NoInternetMsg"), MessageBoxButtons.Ok);
+                    MessageBox.Show(GlobalEngine.VarStorageUtils.Consts.Get<String>("NoInternetMsg"), MessageBoxButtons.Ok);
                     _hintStoreControl._stateManager.SetState(_hintStoreControl._stateExit);
                 }
                 else _hintStoreControl._stateManager.SetState(_hintStoreControl._stateRetrieving);
@@ -218,7 +217,7 @@ namespace FourWordsAndroid.HintStoreController
             {
                 var connectResult = _hintStoreControl._gameStore.Connect();
 
-                if (connectResult == StoreConnectResult.Ok)
+                if (connectResult == StoreConnectResult.Success)
                 {
                     // The request is stored only after the connection succeeds, and it always
                     // comes from BuyHintRequested.

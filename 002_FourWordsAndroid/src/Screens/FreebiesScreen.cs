@@ -4,6 +4,7 @@ using FourWordsLibrary.Utils;
 using GlobalEngine.ScreenUtils;
 using FourWordsLibrary.Views;
 using Microsoft.Xna.Framework;
+using FourWordsLibrary;
 using Screen = GlobalEngine.ScreenUtils.Screen;
 
 namespace FourWordsAndroid.Screens

@@ -1,8 +1,5 @@
 using System;
 using GlobalEngine.Base;
-using GlobalEngine.CoreObjects;
-using GlobalEngine.CoreObjects.Physical;
-using GlobalEngine.MathUtils;
 using FourWordsLibrary.Utils;
 using GlobalEngine.ScreenUtils;
 using GlobalEngine.Visual;
@@ -11,6 +8,7 @@ using FourWordsLibrary.Controllers;
 using FourWordsAndroid.Utils;
 using FourWordsLibrary.Model;
 using Microsoft.Xna.Framework;
+using FourWordsLibrary;
 
 namespace FourWordsAndroid.Screens
 {

@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework;
 using GlobalEngine.ScreenUtils;
 using FourWordsLibrary.Utils;
 using System;
+using FourWordsLibrary;
 using Screen = GlobalEngine.ScreenUtils.Screen;
 
 namespace FourWordsAndroid.Screens

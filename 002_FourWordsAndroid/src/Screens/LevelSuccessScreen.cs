@@ -1,5 +1,4 @@
 using GlobalEngine.Base;
-using GlobalEngine.MathUtils;
 using GlobalEngine.ScreenUtils;
 using FourWordsLibrary.Views;
 using Microsoft.Xna.Framework;

@@ -10,6 +10,7 @@ using Activity = Android.App.Activity;
 using GlobalEngineAndroid.Helpers;
 
 using GlobalEngine.MsgBoxUtils;
+using FourWordsLibrary;
 namespace FourWordsAndroid.Screens
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using FourWordsAndroid.Utils;
 using GlobalEngine.Base;
 using GlobalEngine.MsgBoxUtils;
+using FourWordsLibrary;
 
 namespace FourWordsAndroid.Screens
 {

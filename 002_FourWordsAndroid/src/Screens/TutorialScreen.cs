@@ -1,6 +1,5 @@
 using GlobalEngine.Base;
 using FourWordsAndroid.Utils;
-using GlobalEngine.MathUtils;
 using FourWordsLibrary.Utils;
 using GlobalEngine.ScreenUtils;
 using GlobalEngine.VarStorageUtils;

@@ -2,6 +2,7 @@ using GlobalEngine.AdUtils;
 using GlobalEngine.Visual;
 using Microsoft.Xna.Framework.Graphics;
 using Vector2 = Microsoft.Xna.Framework.Vector2;
+using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWordsAndroid.Utils
 {

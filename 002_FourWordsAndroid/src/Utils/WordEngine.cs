@@ -1,9 +1,7 @@
 using System;
-using FourWordsAndroid.Activities;
 using FourWordsAndroid.Screens;
 using FourWordsLibrary.Model;
 using FourWordsLibrary.Screens;
-using FourWordsLibrary.Style;
 using FourWordsLibrary.Utils;
 using Android.App;
 using GlobalEngine.AssetUtils;
@@ -13,8 +11,8 @@ using GlobalEngine.ScreenUtils;
 using System.Linq;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using GlobalEngineAndroid.Helpers;
+using FourWordsLibrary;
 
 namespace FourWordsAndroid.Utils
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GlobalEngine.Base;
+using GlobalEngine.Helpers;
 using Microsoft.Xna.Framework;
 using BoundingBox = GlobalEngine.Base.BoundingBox;
 
@@ -157,8 +158,8 @@ namespace GlobalEngine.UI
 
         /// <summary>
         /// Stretch fills the cell on that axis. Otherwise an element with no size gets the cell's
-        /// size, and one with a size is fitted into the cell keeping its proportions; then it is
-        /// aligned.
+        /// size, and one with a size takes the largest size with its proportions that fits the
+        /// cell; then it is aligned.
         /// </summary>
         private void Place(Cell cell, float[] columns, float[] rows)
         {
@@ -174,8 +175,8 @@ namespace GlobalEngine.UI
             var size = box.Size;
             if (size.X <= 0 || size.Y <= 0)
                 size = inner;
-            else if (size.X > inner.X || size.Y > inner.Y)
-                size *= Math.Min(inner.X / size.X, inner.Y / size.Y);
+            else
+                size = LayoutHelper.FitIntoRespectRatio(size, inner);
             if (cell.Horizental == HorizentalAlign.Stretch) size.X = inner.X;
             if (cell.Vertical == VerticalAlign.Stretch) size.Y = inner.Y;
             box.Size = size;

@@ -1,0 +1,7 @@
+// Stand-in for Android.Locations.Location.
+namespace Android.Locations
+{
+    public class Location
+    {
+    }
+}

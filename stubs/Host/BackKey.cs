@@ -1,0 +1,57 @@
+// Stand-in for the phone's Back key, which Android reports to MonoGame as the GamePad Back
+// button: a virtual game controller in the SDL that MonoGame ships, whose Back button (4) is
+// held for one frame per press.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace Host
+{
+    internal static unsafe class BackKey
+    {
+        private const int BackButton = 4;
+
+        private static IntPtr _pad;
+        private static int _pressedAtFrame = -1;
+        private static delegate* unmanaged<IntPtr, int, byte, int> _setButton;
+        private static delegate* unmanaged<void> _update;
+
+        public static void Attach()
+        {
+            if (_pad != IntPtr.Zero) return;
+
+            // The same library MonoGame loaded, so the controller is seen by its GamePad.
+            var sdl = NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "runtimes", "linux-x64", "native", "libSDL2-2.0.so.0"));
+            var attach = (delegate* unmanaged<int, int, int, int, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickAttachVirtual");
+            var open = (delegate* unmanaged<int, IntPtr>)NativeLibrary.GetExport(sdl, "SDL_JoystickOpen");
+            _setButton = (delegate* unmanaged<IntPtr, int, byte, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickSetVirtualButton");
+            _update = (delegate* unmanaged<void>)NativeLibrary.GetExport(sdl, "SDL_JoystickUpdate");
+
+            // Type 1 is a game controller: 6 axes, 15 buttons, no hats.
+            _pad = open(attach(1, 6, 15, 0));
+        }
+
+        public static void Press(int frame)
+        {
+            if (_pad == IntPtr.Zero || _pressedAtFrame >= 0) return;
+            _pressedAtFrame = frame;
+            Set(1);
+        }
+
+        /// <summary>
+        /// Lets go once the game has read a frame with the key down.
+        /// </summary>
+        public static void ReleaseAfter(int frame)
+        {
+            if (_pressedAtFrame < 0 || frame <= _pressedAtFrame) return;
+            _pressedAtFrame = -1;
+            Set(0);
+        }
+
+        private static void Set(byte state)
+        {
+            _setButton(_pad, BackButton, state);
+            _update();
+        }
+    }
+}
