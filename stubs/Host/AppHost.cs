@@ -113,7 +113,6 @@ namespace Host
 
         private void FeedMouse()
         {
-            if (!Game.IsActive) return;
             var mouse = Mouse.GetState(Game.Window);
             var position = new Vector2(mouse.X, mouse.Y);
             var down = mouse.LeftButton == ButtonState.Pressed;

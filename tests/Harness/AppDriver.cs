@@ -32,6 +32,80 @@ namespace FourWords.Tests.Harness
 
         public Activity1 Activity { get { return (Activity1)Host.Activity; } }
 
+        /// <summary>What the app printed (intents, posts) while it ran.</summary>
+        public string Printed { get { return _printed.ToString(); } }
+
+        private readonly System.Text.StringBuilder _printed = new System.Text.StringBuilder();
+
+        /// <summary>
+        /// A private field or property of an object of the app, where no public member shows what
+        /// the player sees.
+        /// </summary>
+        public static object Get(object obj, string name)
+        {
+            for (var type = obj.GetType(); type != null; type = type.BaseType)
+            {
+                var field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null) return field.GetValue(obj);
+                var property = type.GetProperty(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (property != null) return property.GetValue(obj);
+            }
+            throw new MissingMemberException(obj.GetType().Name, name);
+        }
+
+        public bool IsTop(string screen)
+        {
+            return Top != null && Top.GetType().Name == screen && Top.State == ScreenState.Active;
+        }
+
+        public Func<bool> OnTop(string screen)
+        {
+            return () => IsTop(screen);
+        }
+
+        /// <summary>The text of the message box on top, or null.</summary>
+        public string Message
+        {
+            get
+            {
+                var box = Top as GlobalEngine.MsgBoxUtils.MessageScreen;
+                return box == null ? null : ((GlobalEngine.Visual.TextBox)Get(box, "_text")).Text;
+            }
+        }
+
+        public IEnumerable Tap(GlobalEngine.Base.BoundingBox box)
+        {
+            return Tap(box.Center.X, box.Center.Y);
+        }
+
+        /// <summary>
+        /// Taps the message box's button with this caption (Yes, No, OK, Cancel).
+        /// </summary>
+        public IEnumerable TapButton(string caption)
+        {
+            var buttons = (List<GlobalEngine.UI.BasicButton>)Get(Top, "_buttons");
+            foreach (var button in buttons)
+                if (((GlobalEngine.Visual.TextLabel)button.Icon).Text == caption)
+                    return Tap(button.BoundingBox);
+            throw new InvalidOperationException("No button " + caption);
+        }
+
+        /// <summary>
+        /// A finger pressed at one place, moved in steps to another and lifted.
+        /// </summary>
+        public IEnumerable Drag(Vector2 from, Vector2 to)
+        {
+            TouchScreen.Press(78, from);
+            yield return 2;
+            for (var i = 1; i <= 4; i++)
+            {
+                TouchScreen.Move(78, Vector2.Lerp(from, to, i / 4f));
+                yield return 1;
+            }
+            TouchScreen.Release(78, to);
+            yield return 3;
+        }
+
         public static void Play(Func<AppDriver, IEnumerable> script, int maxFrames = 4000)
         {
             TestGame.Shutdown();
@@ -42,50 +116,59 @@ namespace FourWords.Tests.Harness
             Func<bool> waitFor = null;
             var waitForSince = 0;
 
-            AppHost.Run(host =>
+            var console = Console.Out;
+            Console.SetOut(new Tee(console, driver._printed));
+            try
             {
-                if (failure != null) return;
-                driver.Host = host;
-                try
+                AppHost.Run(host =>
                 {
-                    if (host.Frame > maxFrames) throw new TimeoutException("The script did not finish in " + maxFrames + " frames");
-                    if (stack.Count == 0 && host.Frame == 1) stack.Push(script(driver).GetEnumerator());
-                    if (host.Frame < waitUntilFrame) return;
-                    if (waitFor != null)
+                    if (failure != null) return;
+                    driver.Host = host;
+                    try
                     {
-                        if (!waitFor())
+                        if (host.Frame > maxFrames) throw new TimeoutException("The script did not finish in " + maxFrames + " frames");
+                        if (stack.Count == 0 && host.Frame == 1) stack.Push(script(driver).GetEnumerator());
+                        if (host.Frame < waitUntilFrame) return;
+                        if (waitFor != null)
                         {
-                            if (host.Frame - waitForSince > 600) throw new TimeoutException("A condition did not hold in 600 frames");
-                            return;
+                            if (!waitFor())
+                            {
+                                if (host.Frame - waitForSince > 600) throw new TimeoutException("A condition did not hold in 600 frames");
+                                return;
+                            }
+                            waitFor = null;
                         }
-                        waitFor = null;
+                        while (stack.Count > 0)
+                        {
+                            var current = stack.Peek();
+                            if (!current.MoveNext()) { stack.Pop(); continue; }
+                            if (current.Current is int)
+                            {
+                                waitUntilFrame = host.Frame + (int)current.Current;
+                                return;
+                            }
+                            if (current.Current is Func<bool>)
+                            {
+                                waitFor = (Func<bool>)current.Current;
+                                waitForSince = host.Frame;
+                                return;
+                            }
+                            if (current.Current is IEnumerable)
+                                stack.Push(((IEnumerable)current.Current).GetEnumerator());
+                        }
+                        host.Game.Exit();
                     }
-                    while (stack.Count > 0)
+                    catch (Exception e)
                     {
-                        var current = stack.Peek();
-                        if (!current.MoveNext()) { stack.Pop(); continue; }
-                        if (current.Current is int)
-                        {
-                            waitUntilFrame = host.Frame + (int)current.Current;
-                            return;
-                        }
-                        if (current.Current is Func<bool>)
-                        {
-                            waitFor = (Func<bool>)current.Current;
-                            waitForSince = host.Frame;
-                            return;
-                        }
-                        if (current.Current is IEnumerable)
-                            stack.Push(((IEnumerable)current.Current).GetEnumerator());
+                        failure = e;
+                        host.Game.Exit();
                     }
-                    host.Game.Exit();
-                }
-                catch (Exception e)
-                {
-                    failure = e;
-                    host.Game.Exit();
-                }
-            });
+                });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
 
             if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
         }
@@ -105,6 +188,26 @@ namespace FourWords.Tests.Harness
         {
             Host.PressBack();
             yield return 20;
+        }
+
+        private class Tee : System.IO.TextWriter
+        {
+            private readonly System.IO.TextWriter _console;
+            private readonly System.Text.StringBuilder _copy;
+
+            public Tee(System.IO.TextWriter console, System.Text.StringBuilder copy)
+            {
+                _console = console;
+                _copy = copy;
+            }
+
+            public override System.Text.Encoding Encoding { get { return _console.Encoding; } }
+
+            public override void Write(char value)
+            {
+                lock (_copy) _copy.Append(value);
+                _console.Write(value);
+            }
         }
     }
 }
