@@ -53,9 +53,10 @@ namespace Host
                 var activity = (Activity)Activator.CreateInstance(activityType);
                 // OnCreate builds the game and hands its window to the content view; the hook
                 // joins the game there, before OnCreate runs it.
+                Game game = null;
                 EventHandler hook = (sender, args) =>
                 {
-                    var game = (Game)typeof(Game).GetProperty("Instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                    game = (Game)typeof(Game).GetProperty("Instance", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
                     game.Components.Add(new AppHost(game, activity, context, onFrame));
                 };
                 Activity.ContentViewSet += hook;
@@ -69,6 +70,9 @@ namespace Host
                 }
                 activity.Stop();
                 activity.Destroy();
+                // The process ends with the app on a phone; here the game is let go on this
+                // thread, not by the finalizer, so that another can run after it.
+                if (game != null) game.Dispose();
             }
             finally
             {

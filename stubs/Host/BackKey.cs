@@ -16,10 +16,12 @@ namespace Host
         private static delegate* unmanaged<IntPtr, int, byte, int> _setButton;
         private static delegate* unmanaged<void> _update;
 
+        /// <summary>
+        /// A new controller for each game: a game shuts its SDL down when it is disposed.
+        /// </summary>
         public static void Attach()
         {
-            if (_pad != IntPtr.Zero) return;
-
+            _pressedAtFrame = -1;
             // The same library MonoGame loaded, so the controller is seen by its GamePad.
             var sdl = NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "runtimes", "linux-x64", "native", "libSDL2-2.0.so.0"));
             var attach = (delegate* unmanaged<int, int, int, int, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickAttachVirtual");

@@ -109,6 +109,7 @@ namespace FourWords.Tests.Harness
         public static void Play(Func<AppDriver, IEnumerable> script, int maxFrames = 4000)
         {
             TestGame.Shutdown();
+            GameThread.Claim();
             var driver = new AppDriver();
             var stack = new Stack<IEnumerator>();
             Exception failure = null;
@@ -168,6 +169,7 @@ namespace FourWords.Tests.Harness
             finally
             {
                 Console.SetOut(console);
+                GameThread.AfterGame();
             }
 
             if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();

@@ -20,6 +20,7 @@ namespace FourWords.Tests.Harness
             {
                 if (_instance == null)
                 {
+                    GameThread.Claim();
                     _instance = new TestGame();
                     _instance.RunOneFrame();
                 }
@@ -35,6 +36,7 @@ namespace FourWords.Tests.Harness
             if (_instance == null) return;
             _instance.Dispose();
             _instance = null;
+            GameThread.AfterGame();
         }
 
         public Action<TimeSpan> OnUpdate;
