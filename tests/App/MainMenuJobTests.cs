@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Net.NetworkInformation;
 using FourWords.Tests.Harness;
 using FourWordsLibrary.Utils;
@@ -71,6 +72,61 @@ namespace FourWords.Tests.App
 
             yield return app.Tap(View(app).Background.TitleBoundingBox);
             message(app.Message);
+        }
+    
+        private static FreebiesView Freebies(AppDriver app)
+        {
+            return (FreebiesView)AppDriver.Get(app.Top, "_freebiesView");
+        }
+
+        private static IEnumerable OpenFreebies(AppDriver app)
+        {
+            yield return app.OnTop("MainScreen");
+            yield return app.Tap(Button(app, "_freebiesBtn"));
+            yield return app.OnTop("FreebiesScreen");
+        }
+
+        [Fact]
+        public void FreebiesOpenTheirLinksGiveThreeHintsOnceAndThenClose()
+        {
+            PlayJobTests.Returning(0, 0);
+            var seen = new List<string>();
+            AppDriver app = null;
+            AppDriver.Play(a => FreebiesJob(app = a, seen));
+            if (!NetworkInterface.GetIsNetworkAvailable())
+            {
+                Assert.Equal(new[] { "back area closed", Consts.Get<string>("NoInternetMsg") }, seen);
+                return;
+            }
+            Assert.Equal(new[] { "back area closed", "3 Hints Added!\nThank you.", "3 hints, review hidden", "3 Hints Added!\nThank you.", "6 hints, closed" }, seen);
+            Assert.Contains("StartActivity: android.intent.action.VIEW market://", app.Printed);
+            Assert.Contains("StartActivity: android.intent.action.VIEW https://", app.Printed);
+            Assert.True(new SettingsStorage().Review && new SettingsStorage().FBLike);
+        }
+
+        private static IEnumerable FreebiesJob(AppDriver app, List<string> seen)
+        {
+            yield return OpenFreebies(app);
+            // The hidden back area at the left of the title bar.
+            yield return app.Tap(Freebies(app).BackBtn.BoundingBox);
+            yield return app.OnTop("MainScreen");
+            seen.Add("back area closed");
+
+            yield return OpenFreebies(app);
+            yield return app.Tap(Freebies(app).ReviewBtn.BoundingBox);
+            yield return (Func<bool>)(() => app.Message != null);
+            seen.Add(app.Message);
+            if (!NetworkInterface.GetIsNetworkAvailable()) yield break;
+            yield return app.TapButton("OK");
+            yield return app.OnTop("FreebiesScreen");
+            seen.Add(app.Engine.HintManager.HintsLeft + " hints, " + (Freebies(app).ReviewEnabled ? "review shown" : "review hidden"));
+
+            yield return app.Tap(Freebies(app).FBLikeBtn.BoundingBox);
+            yield return (Func<bool>)(() => app.Message != null);
+            seen.Add(app.Message);
+            yield return app.TapButton("OK");
+            yield return app.OnTop("MainScreen");
+            seen.Add(app.Engine.HintManager.HintsLeft + " hints, closed");
         }
     }
 }

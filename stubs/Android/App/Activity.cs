@@ -1,7 +1,8 @@
 // Stand-in for Android's Activity (Android.App): the lifecycle methods that the host stand-in
 // calls as Android would, and the calls the app makes into Android. StartActivity prints the
 // intent and, as if the other app came back at once, delivers OnStop, OnStart and OnResume;
-// MoveTaskToBack prints and delivers OnStop, then OnStart and OnResume.
+// MoveTaskToBack prints and delivers OnStop, then OnStart and OnResume. As on Android, these
+// come after the call has returned, through the UI thread's queue.
 using System;
 using Android.Content;
 using Android.OS;
@@ -55,19 +56,30 @@ namespace Android.App
             Console.WriteLine("StartActivity: " + intent);
             Console.Out.Flush();
             // The other app takes the screen and comes straight back.
-            Stop();
-            Start();
-            Resume();
+            LeaveAndReturn();
         }
 
         public bool MoveTaskToBack(bool nonRoot)
         {
             Console.WriteLine("MoveTaskToBack: the app goes to the background");
             Console.Out.Flush();
-            Stop();
-            Start();
-            Resume();
+            LeaveAndReturn();
             return true;
+        }
+
+        private void LeaveAndReturn()
+        {
+            Action leaveAndReturn = () =>
+            {
+                Stop();
+                Start();
+                Resume();
+            };
+            var looper = System.Threading.SynchronizationContext.Current;
+            if (looper != null)
+                looper.Post(state => leaveAndReturn(), null);
+            else
+                leaveAndReturn();
         }
 
         // The host stand-in drives the lifecycle through these, as Android does.
