@@ -2,8 +2,6 @@
 // button: a virtual game controller in the SDL that MonoGame ships, whose Back button (4) is
 // held for one frame per press.
 using System;
-using System.IO;
-using System.Runtime.InteropServices;
 
 namespace Host
 {
@@ -13,8 +11,6 @@ namespace Host
 
         private static IntPtr _pad;
         private static int _pressedAtFrame = -1;
-        private static delegate* unmanaged<IntPtr, int, byte, int> _setButton;
-        private static delegate* unmanaged<void> _update;
 
         /// <summary>
         /// A new controller for each game: a game shuts its SDL down when it is disposed.
@@ -22,15 +18,8 @@ namespace Host
         public static void Attach()
         {
             _pressedAtFrame = -1;
-            // The same library MonoGame loaded, so the controller is seen by its GamePad.
-            var sdl = NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "runtimes", "linux-x64", "native", "libSDL2-2.0.so.0"));
-            var attach = (delegate* unmanaged<int, int, int, int, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickAttachVirtual");
-            var open = (delegate* unmanaged<int, IntPtr>)NativeLibrary.GetExport(sdl, "SDL_JoystickOpen");
-            _setButton = (delegate* unmanaged<IntPtr, int, byte, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickSetVirtualButton");
-            _update = (delegate* unmanaged<void>)NativeLibrary.GetExport(sdl, "SDL_JoystickUpdate");
-
             // Type 1 is a game controller: 6 axes, 15 buttons, no hats.
-            _pad = open(attach(1, 6, 15, 0));
+            _pad = Sdl.JoystickOpen(Sdl.JoystickAttachVirtual(1, 6, 15, 0));
         }
 
         public static void Press(int frame)
@@ -52,8 +41,8 @@ namespace Host
 
         private static void Set(byte state)
         {
-            _setButton(_pad, BackButton, state);
-            _update();
+            Sdl.JoystickSetVirtualButton(_pad, BackButton, state);
+            Sdl.JoystickUpdate();
         }
     }
 }
