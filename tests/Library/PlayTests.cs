@@ -58,17 +58,17 @@ namespace FourWords.Tests.Library
             Assert.Equal(new[] { "BEACH", "SAND", "SUN", "WAVE" }, words.Select(w => w.OrderedWord));
             Assert.All(words, w => Assert.False(w.IsLocked));
 
-            words[1].SetCorrectLetterAtIndex(0);
-            words[1].LockLetter(0);
+            words[0].SetCorrectLetterAtIndex(0);
+            words[0].LockLetter(0);
             words[2].Lock();
-            var shuffles = words.Select(w => w.ToString()).ToArray();
+            Func<Word, string> state = w => w + ":" + string.Concat(Enumerable.Range(0, w.Length).Select(i => w.IsLetterLocked(i) ? "L" : "-"));
+            var saved = words.Select(state).ToArray();
             manager.Deactivate();
 
             var second = (TestWordEngine.PlayScreen)manager.ScreenFactory.GetScreen("Play");
             var restored = second.View.Words.OrderBy(w => w.OrderedWord).ToList();
-            Assert.Equal(shuffles, restored.Select(w => w.ToString()));
-            Assert.True(restored[1].IsLetterLocked(0));
-            Assert.False(restored[1].IsLetterLocked(1));
+            Assert.Equal(saved, restored.Select(state));
+            Assert.True(restored[0].IsLetterLocked(0));
             Assert.True(restored[2].IsLocked);
             Assert.Equal(0, second.Control.CurrentLevelIndex);
 
