@@ -27,18 +27,17 @@ namespace GlobalEngine.AsyncUtils
             var context = SynchronizationContext.Current;
             Task.Run(() =>
             {
-                Exception error = null;
+                var status = ResultStatus.Ok;
                 try
                 {
                     _action();
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    error = e;
+                    status = ResultStatus.Error;
                 }
 
-                var status = _cancelled ? ResultStatus.Cancelled : error != null ? ResultStatus.Error : ResultStatus.Ok;
-                var args = new MethodCompletedEventArgs(status, state, error);
+                var args = new MethodCompletedEventArgs(_cancelled ? ResultStatus.Cancelled : status);
                 if (context != null)
                     context.Post(_ => RaiseCompleted(args), null);
                 else

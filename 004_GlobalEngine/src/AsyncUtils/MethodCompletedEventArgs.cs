@@ -5,14 +5,10 @@ namespace GlobalEngine.AsyncUtils
     public class MethodCompletedEventArgs : EventArgs
     {
         public ResultStatus Status { get; private set; }
-        public object State { get; private set; }
-        public Exception Error { get; private set; }
 
-        public MethodCompletedEventArgs(ResultStatus status, object state, Exception error)
+        public MethodCompletedEventArgs(ResultStatus status)
         {
             Status = status;
-            State = state;
-            Error = error;
         }
     }
 }

@@ -27,11 +27,6 @@ namespace GlobalEngine.UI
             get { return _rowRatios.Length; }
         }
 
-        public int ColumnCount
-        {
-            get { return _columnRatios.Length; }
-        }
-
         public Grid(int rows, int columns)
             : this(rows, columns, RectangleF.Empty)
         { }
