@@ -19,7 +19,7 @@ namespace FourWords.Tests.App
 
         private static IEnumerable Script(AppDriver app, Action<string> seen)
         {
-            yield return (Func<bool>)(() => app.Top != null && app.Top.GetType().Name == "MainScreen" && app.Top.State == GlobalEngine.ScreenUtils.ScreenState.Active);
+            yield return app.OnTop("MainScreen");
             seen(app.Top.GetType().Name);
         }
     }
