@@ -41,10 +41,6 @@ namespace FourWordsAndroid
             BillingService = new BillingService(this, this, "YOUR_PLAY_BILLING_PUBLIC_KEY");
             BillingService.Connect();
 
-            // base.OnCreate runs a second time here, after billing has started and before the game
-            // is created.
-            base.OnCreate(bundle);
-
             // Game reads this static during Initialize and casts it to Activity1, so it must be
             // set before the game runs.
             Game.Activity = this;
