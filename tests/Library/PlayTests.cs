@@ -1,10 +1,15 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Device;
 using FourWords.Tests.Engine;
 using FourWords.Tests.Harness;
 using FourWordsLibrary.GameUtils;
+using FourWordsLibrary.HintStore;
 using FourWordsLibrary.Utils;
+using FourWordsLibrary.Views;
+using GlobalEngine.Base;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -60,6 +65,10 @@ namespace FourWords.Tests.Library
 
             words[0].SetCorrectLetterAtIndex(0);
             words[0].LockLetter(0);
+            // With a letter twice, the hint takes the copy that is out of place.
+            var repeated = new Word("aba", "aab", engine.AssetManager, engine.SpriteBatch, engine.InputManager);
+            Assert.True(repeated.SetCorrectLetterAtIndex(2));
+            Assert.Equal("ABA", repeated.ToString());
             words[2].Lock();
             Func<Word, string> state = w => w + ":" + string.Concat(Enumerable.Range(0, w.Length).Select(i => w.IsLetterLocked(i) ? "L" : "-"));
             var saved = words.Select(state).ToArray();
@@ -84,6 +93,20 @@ namespace FourWords.Tests.Library
             Assert.Equal(1, opened);
             Assert.Equal(1, engine.PackManager.CurrentLevelIndex);
             Assert.IsType<TestWordEngine.SuccessScreen>(manager.TopScreen);
+        }
+
+        [Fact]
+        public void TheHintStoreLaysOutASinglePack()
+        {
+            var engine = new TestWordEngine();
+            var view = new HintStoreView(engine.AssetManager, engine.InputManager, new TestWordEngine.PlayScreen(engine, null));
+            view.SetItems(new List<HintUnitData> { new HintUnitData("hints_small", 16, "$1.99") });
+            var cells = (IEnumerable)AppDriver.Get(AppDriver.Get(AppDriver.Get(view, "_statePresenting"), "_grid"), "_elements");
+            var pack = cells.Cast<object>().Select(cell => AppDriver.Get(cell, "Element")).OfType<HintUnitView>().Single();
+            // A resize of the row lays its icon out again.
+            pack.BoundingBox.Size /= 2;
+            var icon = ((IBounded)AppDriver.Get(pack, "_hintIcon")).BoundingBox.Size;
+            Assert.True(icon.X > 0 && icon.X <= pack.BoundingBox.Width / 4 && icon.Y <= pack.BoundingBox.Height * 0.9f);
         }
     }
 }

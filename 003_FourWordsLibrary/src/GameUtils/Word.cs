@@ -240,7 +240,8 @@ namespace FourWordsLibrary.GameUtils
             if (_letters[index].Char == OrderedWord[index])
                 return true;
 
-            var letter = _letters.FirstOrDefault(l => !l.IsLocked && l.Char == OrderedWord[index]);
+            // A matching letter that already sits in its own place is left there.
+            var letter = _letters.FirstOrDefault(l => !l.IsLocked && l.Char == OrderedWord[index] && l.Char != OrderedWord[_letters.IndexOf(l)]);
             if (letter == null)
                 return false;
 

@@ -41,6 +41,10 @@ namespace FourWordsLibrary.GameUtils
 
         public void Add(WordSoundType wordSoundType)
         {
+            // Requests made while sound is off are dropped.
+            if (!Enabled)
+                return;
+
             if (!_soundAdded)
             {
                 _playType = wordSoundType;

@@ -286,8 +286,8 @@ namespace FourWordsLibrary.Views
 
                             // The hint icon grows from 0.65 for the first (smallest) pack to 1 for
                             // the last. columnId counts placed packs, not grid rows. For example,
-                            // 3 packs give ratios 0.65, 0.825 and 1.
-                            item.SetHintIconSizeRatio(MathHelper.Lerp(.65f, 1, (float)columnId / ((items.Count - 1))));
+                            // 3 packs give ratios 0.65, 0.825 and 1; a single pack gets 0.65.
+                            item.SetHintIconSizeRatio(MathHelper.Lerp(.65f, 1, (float)columnId / Math.Max(1, items.Count - 1)));
                             _grid.AddElement(item, new Int2(itemId, 0), HorizentalAlign.Center, VerticalAlign.Center);
                             // Removing the placed pack moves the next smallest to index 0 for the
                             // next odd row.
