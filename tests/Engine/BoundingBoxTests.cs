@@ -60,6 +60,13 @@ namespace FourWords.Tests.Engine
             Assert.True(box.PointIsWithin(new Int2(150, 280)));
             Assert.False(box.PointIsWithin(new Vector2(139, 280)));
 
+            // A turned box's bounds follow its pivot.
+            var turned = new BoundingBox(0, 0, 10, 20) { RotationDegrees = 90 };
+            Assert.Equal(-20, turned.EncompassingRect.Left, 3);
+            turned.OriginNormalized = new Vector2(0.5f);
+            Assert.Equal(-5, turned.EncompassingRect.Left, 3);
+            Assert.Equal(5, turned.EncompassingRect.Top, 3);
+
             Assert.Throws<Exception>(() => box.SetParent(box, ParentSyncType.Position));
             Assert.Throws<Exception>(() => box.SetParent(new BoundingBox()));
         }

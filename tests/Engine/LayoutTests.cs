@@ -10,6 +10,7 @@ using GlobalEngine.Visual;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
+using BoundingBox = GlobalEngine.Base.BoundingBox;
 using Texture = GlobalEngine.Visual.Texture;
 
 namespace FourWords.Tests.Engine
@@ -36,6 +37,9 @@ namespace FourWords.Tests.Engine
             Assert.Equal(new Vector2(40, 30), b.BoundingBox.TopLeft);
             group.RemoveElement(a);
             Assert.Equal(new RectangleF(40, 30, 10, 30), group.BoundingBox.Rectangle);
+            var boxes = new GroupBox<BoundingBox>();
+            boxes.AddElements(new BoundingBox(5, 5, 10, 10), new BoundingBox(20, 0, 5, 5));
+            Assert.Equal(new RectangleF(5, 0, 20, 15), boxes.BoundingBox.Rectangle);
 
             var sbm = new SpriteBatchManager(game.SpriteBatch);
             var stack = new VerticalGroupBox(sbm);
@@ -158,6 +162,47 @@ namespace FourWords.Tests.Engine
             Assert.Equal(ScrollBoxState.Idle, scrollBox.State);
             Assert.Equal(0, list.BoundingBox.Top, 1);
             Assert.Equal(0, thumb.BoundingBox.Top, 1);
+        }
+
+        [Fact]
+        public void ScrollBoxScrollsToAPositionAndLetsGoOfClearedContent()
+        {
+            var game = TestGame.Instance;
+            var input = new InputManager();
+            var sbm = new SpriteBatchManager(game.SpriteBatch);
+            var scrollBox = new ScrollBox(sbm, input, new RectangleF(0, 0, 200, 200));
+            var content = Block(0, 0, 400, 400);
+            scrollBox.SetContent(content);
+            scrollBox.ScrollToPosition(new Vector2(100, 100), Vector2.Zero);
+            Assert.Equal(new Vector2(-100, -100), content.BoundingBox.TopLeft);
+            // From there, the position is still taken within the content.
+            scrollBox.ScrollToPosition(new Vector2(200, 50), Vector2.Zero);
+            Assert.Equal(new Vector2(-200, -50), content.BoundingBox.TopLeft);
+
+            // Fading turned off before the hold ends leaves the scroller shown.
+            var scroll = new Scroll(scrollBox, Block(0, 0, 0, 0));
+            scroll.EnableFadeOut(TimeSpan.FromMilliseconds(30), TimeSpan.FromMilliseconds(30));
+            scroll.BoundingBox.Rectangle = new RectangleF(200, 0, 10, 200);
+            scroll.DisableFadeOut();
+            System.Threading.Thread.Sleep(1000);
+            game.Step(5, t => scroll.Update(t), () => { sbm.Begin(); scroll.Draw(Color.White); sbm.End(); });
+            Assert.Equal(Color.White, game.Pixel(205, 75));
+
+            // Content cleared while it coasts is let go of.
+            Action<TimeSpan> frame = t => { input.Update(t); scrollBox.Update(t); scrollBox.HandleInput(); };
+            TouchScreen.Press(6, new Vector2(100, 150));
+            game.Step(1, frame);
+            for (var y = 130; y >= 50; y -= 20)
+            {
+                TouchScreen.Move(6, new Vector2(100, y));
+                game.Step(1, frame);
+            }
+            TouchScreen.Release(6, new Vector2(100, 50));
+            game.Step(2, frame);
+            Assert.Equal(ScrollBoxState.Decelerating, scrollBox.State);
+            scrollBox.Clear();
+            game.Step(2, frame);
+            Assert.Equal(ScrollBoxState.Idle, scrollBox.State);
         }
     }
 }

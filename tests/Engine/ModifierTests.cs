@@ -42,6 +42,7 @@ namespace FourWords.Tests.Engine
             var moved = new BoundingBox(0, 0, 10, 10);
             var rotated = new BoundingBox(0, 0, 10, 10);
             var shaken = new BoundingBox(50, 50, 10, 10);
+            var stilled = new BoundingBox(50, 50, 10, 10);
             var texture = new Texture(new Texture2D(TestGame.Instance.GraphicsDevice, 1, 1), TestGame.Instance.SpriteBatch);
             var colorModifier = new ColorModifier(new Ref<Color>(() => color, c => color = c), Color.White, TimeSpan.FromMilliseconds(200));
             var numericModifier = new NumericModifier(new Ref<int>(() => number, n => number = n), 100, TimeSpan.FromMilliseconds(200));
@@ -52,6 +53,8 @@ namespace FourWords.Tests.Engine
                 new TranslationModifier(moved, new Vector2(40, -10), TimeSpan.FromMilliseconds(200)),
                 new RotationModifier(rotated, 90, TimeSpan.FromMilliseconds(200)),
                 new VibrationModifier(shaken, new Vector2(3), TimeSpan.FromMilliseconds(200)),
+                // Shakes for the first half only.
+                new VibrationModifier(stilled, new Vector2(3), TimeSpan.FromMilliseconds(200)) { InterpolationFunction = (from, to, t) => t < 0.5f ? to : from },
                 new ScaleModifier(new Vector2(0.5f), TimeSpan.FromMilliseconds(200), texture));
 
             manager.Update(TimeSpan.FromMilliseconds(100));
@@ -59,6 +62,8 @@ namespace FourWords.Tests.Engine
             Assert.InRange(number, 40, 60);
             Assert.InRange(color.R, 100, 155);
             Assert.NotEqual(new Vector2(50, 50), shaken.TopLeft);
+            Assert.Equal(new Vector2(50, 50), stilled.TopLeft);
+            Assert.Equal(Vector2.Zero, stilled.OriginNormalized);
 
             RunUntilDone(manager);
 
@@ -69,6 +74,7 @@ namespace FourWords.Tests.Engine
             Assert.Equal(new Vector2(40, -10), moved.TopLeft);
             Assert.Equal(90, rotated.RotationDegrees, 3);
             Assert.Equal(new Vector2(50, 50), shaken.TopLeft);
+            Assert.Equal(new Vector2(50, 50), stilled.TopLeft);
             Assert.Equal(new Vector2(1.5f), texture.Scale);
             Assert.True(colorModifier.IsFinished && numericModifier.IsFinished);
             Assert.Equal(1, allFinished);

@@ -41,6 +41,16 @@ namespace FourWords.Tests.Engine
             Assert.Equal(3, once.CurrentFrame);
             Assert.Equal(PlaybackMode.Pause, once.PlayMode);
             Assert.Equal(1, paused);
+
+            // The tick that ends a frame counts towards it: 2 ticks of 16 ms end a 30 ms frame.
+            var timed = new AnimationTexture(atlas, 4, new Int2(8, 8), game.SpriteBatch) { SingleFrameDuration = TimeSpan.FromMilliseconds(30) };
+            timed.Update(Frame);
+            timed.Update(Frame);
+            Assert.Equal(1, timed.CurrentFrame);
+            // A frame of other proportions than the sheet is laid out in its own.
+            var wide = new AnimationTexture(atlas, 8, new Int2(8, 4), game.SpriteBatch);
+            new RatioBox(wide).BoundingBox.Size = new Vector2(100, 100);
+            Assert.Equal(new Vector2(100, 50), wide.BoundingBox.Size);
         }
 
         [Fact]
@@ -105,6 +115,19 @@ namespace FourWords.Tests.Engine
 
             game.Step(1, t => plot.Update(t), draw);
             Assert.Equal(Color.Lime, game.Pixel((int)box.Right - 2, (int)box.Top + 1));
+
+            // A maximum below 1 is drawn on a scale of 1, and a graph held to a ratio keeps its
+            // lines and plot on its shortened background.
+            var small = new GraphPlot(new RectangleF(0, 0, 100, 100), game.SpriteBatch, node);
+            small.AddPoint(0, 0);
+            small.AddPoint(1, 0.05f);
+            var background = new Texture(node, game.SpriteBatch);
+            var held = new LabeledGraph(new List<GraphPlot> { small }, background, TestFont.Create(game.GraphicsDevice), game.SpriteBatch);
+            held.SetGraphSizeRatio(4, 1);
+            held.BoundingBox.Rectangle = new RectangleF(0, 0, 480, 300);
+            held.Initialize(null);
+            Assert.True(float.IsFinite(small.BoundingBox.Height) && small.BoundingBox.Height > 0);
+            Assert.True(small.BoundingBox.Bottom < background.BoundingBox.Bottom);
         }
 
         [Fact]

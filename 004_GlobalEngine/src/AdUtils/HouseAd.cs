@@ -50,9 +50,8 @@ namespace GlobalEngine.AdUtils
 
         public void Draw(Color tint)
         {
-            // The drawn colour depends only on the press state, so the graphic darkens to gray
-            // while held.
-            _houseAd.Draw(_inputDetector.IsPressed ? Color.Gray : Color.White);
+            // The caller's tint is darkened to gray while held.
+            _houseAd.Draw(_inputDetector.IsPressed ? new Color(tint.ToVector4() * Color.Gray.ToVector4()) : tint);
         }
 
         public void Enable()

@@ -84,10 +84,12 @@ namespace GlobalEngine.Base
             set
             {
                 // The origin is kept apart from the other change flags. Its event is raised at
-                // once and ignores any held key.
+                // once and ignores any held key. The pivot moves the rotated bounds, so they are
+                // rebuilt on the next read.
                 if (value != _originNormalized)
                 {
                     _originNormalized = value;
+                    _encompassingRectangleInvalid = true;
 
                     if (OriginNormalizedChanged != null)
                         OriginNormalizedChanged(this, null);

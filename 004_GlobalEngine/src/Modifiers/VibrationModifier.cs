@@ -81,14 +81,16 @@ namespace GlobalEngine.Modifiers {
                     oldTargetOrigins.RemoveAt(0);
                 }
             }
-            else if (ElapsedTime >= Duration) {
+            else {
                 // The offset was already taken back above; only the origins are restored.
+                prevAppliedOffset = Vector2.Zero;
                 foreach (IBounded target in EffectTargetTyped) {
                     target.BoundingBox.OriginNormalized = oldTargetOrigins[0];
                     oldTargetOrigins.RemoveAt(0);
                 }
 
-                InvokeFinished();
+                if (ElapsedTime >= Duration)
+                    InvokeFinished();
             }
         }
 

@@ -310,7 +310,6 @@ namespace GlobalEngine.TouchInput
                         if (IsPressed)
                         {
                             _inputDetector.InvokeClicked(tl);
-                            _inputDetector.InvokeLostFocus();
                         }
 
                         // Change state

@@ -120,9 +120,7 @@ namespace GlobalEngine.UI
                 var children = new List<IBounded>();
                 foreach (var content in Contents)
                 {
-                    // This cast throws InvalidCastException when T is an IBounded that does not
-                    // also implement IComponent.
-                    var currentContained = (IComponent) content;
+                    var currentContained = (IBounded) content;
                     // Children are detached first so that moving the group rectangle below does
                     // not drag them along; they are reattached afterwards.
                     currentContained.BoundingBox.SetParentToNull();
@@ -132,7 +130,7 @@ namespace GlobalEngine.UI
 
                 foreach (var content in Contents)
                 {
-                    var currentContainedComponent = (IComponent) content;
+                    var currentContainedComponent = (IBounded) content;
                     currentContainedComponent.BoundingBox.SetParent(BoundingBox, ParentSyncType.Position);
                 }
             }

@@ -187,7 +187,7 @@ namespace GlobalEngine.UI
                     // gives log10 = 2 and base10 = 100, so the maximum is 3*100+100 = 400. An
                     // exact 300 still becomes 400. Values below 1 give base10 = 1, so the result
                     // is 1.
-                    var log10 = (int)Math.Log10(actualMaxY);
+                    var log10 = Math.Max(0, (int)Math.Log10(actualMaxY));
                     var base10 = (int)Math.Pow(10, log10);
                     desiredMaxY = (int)(actualMaxY / base10) * base10 + base10;
                 }
@@ -232,6 +232,8 @@ namespace GlobalEngine.UI
                     desiredBgSize = LayoutHelper.FitIntoRespectRatio(_sizeRatio, desiredBgSize);
 
                 _background.BoundingBox.Size = desiredBgSize;
+                // The lines share the background's height, which the ratio may have shortened.
+                lineIncrement = _background.BoundingBox.Height / HorizentalLinesCount;
             }
             //Create lines
             {

@@ -75,7 +75,8 @@ namespace GlobalEngine.UI
 
         public void Update(TimeSpan elapsedGameTime)
         {
-            _modifiersManager.Update(elapsedGameTime);
+            lock (_modifiersManager)
+                _modifiersManager.Update(elapsedGameTime);
 
             _scroller.Update(elapsedGameTime);
             if (_scrollBox.State != ScrollBoxState.Idle)
@@ -119,38 +120,44 @@ namespace GlobalEngine.UI
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread from the Timer, yet clears and adds modifiers that Update
-        /// uses on the game thread.
+        /// Runs on a thread-pool thread from the Timer, so the modifiers that Update uses on the
+        /// game thread are changed under the same lock.
         /// </summary>
         private void StartFadeOut(object state)
         {
-            if (_timer != null)
-                _timer.Dispose();
+            lock (_modifiersManager)
+            {
+                if (_timer != null)
+                    _timer.Dispose();
 
-            _modifiersManager.Clear();
-            _modifiersManager.AddComEffect(new NumericModifierF(
-                new Ref<float>(
-                () =>
-                _scrollerAlpha,
-                f =>
-                {
-                    _scrollerAlpha = f;
-                }),
-                0, _fadeOutDuration));
+                _modifiersManager.Clear();
+                _modifiersManager.AddComEffect(new NumericModifierF(
+                    new Ref<float>(
+                    () =>
+                    _scrollerAlpha,
+                    f =>
+                    {
+                        _scrollerAlpha = f;
+                    }),
+                    0, _fadeOutDuration));
+            }
         }
 
         private void ResetFadeOut()
         {
-
-            _modifiersManager.Clear();
-            _scrollerAlpha = 1f;
-            if (FadeOutEnabled)
+            lock (_modifiersManager)
             {
+                _modifiersManager.Clear();
+                _scrollerAlpha = 1f;
+                // A pending timer is stopped even when fading has been disabled.
                 if (_timer != null)
                     _timer.Dispose();
-                // The period of int.MaxValue milliseconds means the timer in effect fires once,
-                // after the hold duration.
-                _timer = new Timer(StartFadeOut, null, (int)_holdDuration.TotalMilliseconds, int.MaxValue);
+                if (FadeOutEnabled)
+                {
+                    // The period of int.MaxValue milliseconds means the timer in effect fires once,
+                    // after the hold duration.
+                    _timer = new Timer(StartFadeOut, null, (int)_holdDuration.TotalMilliseconds, int.MaxValue);
+                }
             }
         }
         #endregion

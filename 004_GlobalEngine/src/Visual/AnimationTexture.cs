@@ -106,12 +106,10 @@ namespace GlobalEngine.Visual
 		public override void Update(TimeSpan elapsedGameTime)
 		{
 			if (PlayMode == PlaybackMode.Pause) return;
-			// The time is either spent on a frame or accumulated, so each call does only one of
-			// the two.
+			// The tick's time is added first, so the tick that ends a frame counts towards it.
+			_elapsedTime += elapsedGameTime;
 			if (_elapsedTime > SingleFrameDuration)
 				AdvanceFrame();
-			else
-				_elapsedTime += elapsedGameTime;
 		}
 
 		public override void Draw(Color tint)
@@ -139,10 +137,8 @@ namespace GlobalEngine.Visual
 			return new AnimationTexture
 				(Texture, FrameCount, new Int2(SrcRect.Value.Width, SrcRect.Value.Height), SpriteBatch, BoundingBox.Rectangle)
 			       {
-				       // TotalDuration is copied after the constructor has set the full range, so
-				       // a narrowed frame range on the source gives a different per-frame duration
-				       // in the copy.
-				       TotalDuration = TotalDuration,
+				       // The per-frame duration is copied, so the copy plays at the source's speed.
+				       SingleFrameDuration = SingleFrameDuration,
 				       PlayMode = PlayMode
 			       };
 		}
@@ -165,8 +161,10 @@ namespace GlobalEngine.Visual
 			// a long tick. For example, 80 ms left with 33 ms frames skips 2 frames and keeps 14
 			// ms.
 			ushort extra = (ushort)(_elapsedTime.TotalMilliseconds / SingleFrameDuration.TotalMilliseconds);
-			_elapsedTime = new TimeSpan(_elapsedTime.Ticks % SingleFrameDuration.Ticks);
+			var remainder = new TimeSpan(_elapsedTime.Ticks % SingleFrameDuration.Ticks);
 			CurrentFrame = (ushort)(CurrentFrame + 1 + extra);
+			// Set after the frame, whose setter restarts the timer.
+			_elapsedTime = remainder;
 		}
 	}
 }

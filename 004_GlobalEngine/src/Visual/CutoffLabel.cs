@@ -81,6 +81,12 @@ namespace GlobalEngine.Visual
 				text = text.Remove(text.Length - 3);
 				text += "...";
 			}
+			// Nothing fits, so nothing is drawn.
+			if (text == String.Empty)
+			{
+				DrawEnabled = false;
+				return;
+			}
 			textSize = SpriteFont.MeasureString(text);
 			Vector2 scaledBoundingBox = LayoutHelper.FitIntoRespectRatio(textSize, new Vector2(BoundingBox.Width, BoundingBox.Height));
 			// The scale keeps the text's aspect ratio as it is fitted into the box.

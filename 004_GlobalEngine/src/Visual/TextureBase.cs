@@ -20,7 +20,7 @@ namespace GlobalEngine.Visual
 		public TintMixMode TintMixMode { get; set; }
 		public Texture2D Texture { get; protected set; }
 		public Vector2 TextureSize { get { return new Vector2(Texture.Width, Texture.Height); } }
-		public Vector2 AspectRatio { get { return TextureSize; } }
+		public Vector2 AspectRatio { get { return _srcRect.HasValue ? new Vector2(_srcRect.Value.Width, _srcRect.Value.Height) : TextureSize; } }
 
 		protected SpriteBatch SpriteBatch { get; private set; }
 

@@ -154,6 +154,9 @@ namespace GlobalEngine.UI.ScrollBoxUtilities
             if (Content == null)
                 return;
 
+            // Any drag, coast or spring-back ends while the content is still there to let go of.
+            _stateManager.SetState(_stateIdle);
+
             var scrollBoxContent = Content as IScrollBoxContent;
 
             if (scrollBoxContent != null) {
@@ -182,7 +185,7 @@ namespace GlobalEngine.UI.ScrollBoxUtilities
 
             // Values smaller than 0 or larger than 1 is not supported at the moment
 
-            position = position / (Content.BoundingBox.TopLeft + Content.BoundingBox.Size);
+            position = position / Content.BoundingBox.Size;
 
             position = new Vector2(
                 MathHelper.Clamp(position.X, 0, 1),
@@ -193,10 +196,9 @@ namespace GlobalEngine.UI.ScrollBoxUtilities
                 MathHelper.Clamp(alignment.Y, 0, 1));
 
             // Apply positions
-            Content.BoundingBox.Left = BoundingBox.Left + position.X*Content.BoundingBox.Width;
-            // Top subtracts while Left adds, so the two axes move content in opposite directions
-            // for the same fraction; GetCorrectTopLeftPos afterwards pulls any overshoot back
-            // inside the bounds.
+            Content.BoundingBox.Left = BoundingBox.Left - position.X*Content.BoundingBox.Width;
+            // Both axes move the content back by the fraction of its size; GetCorrectTopLeftPos
+            // afterwards pulls any overshoot back inside the bounds.
             Content.BoundingBox.Top = BoundingBox.Top - position.Y*Content.BoundingBox.Height;
 
             // Apply alignment values
@@ -693,8 +695,8 @@ namespace GlobalEngine.UI.ScrollBoxUtilities
             public void Activate(object obj) {
                 scrollBox.InputDetector.Pressed += TouchInputDetectorPressed;
                 scrollBox.BoundingBox.SizeChanged += BoundingBoxSizeChanged;
-                // Subscribed on the content's current box; if Content is replaced while in this
-                // state, Deactivate unsubscribes from the new box, not this one.
+                // Subscribed on the content's current box; SetContent and Clear leave this state
+                // before the content goes, so Deactivate unsubscribes from this same box.
                 scrollBox.ContentsCombined.SizeChanged += BoundingBoxSizeChanged;
 
                 // Already in bounds means there is nothing to animate, so the state hands over to
