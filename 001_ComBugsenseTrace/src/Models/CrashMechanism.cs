@@ -11,13 +11,13 @@ namespace Com.Bugsense.Trace.Models
 	{
 		///<java-name>HANDLEDEXCEPTION</java-name>
 		[global::Android.Runtime.Register ("HANDLEDEXCEPTION")]
-		public const int Handledexception = (int) 0;
+		public const int Handledexception = 0;
 		///<java-name>CRASH</java-name>
 		[global::Android.Runtime.Register ("CRASH")]
-		public const int Crash = (int) 1;
+		public const int Crash = 1;
 		///<java-name>fixfilename</java-name>
 		[global::Android.Runtime.Register ("fixfilename")]
-		public const string Fixfilename = (string) "fixnotification";
+		public const string Fixfilename = "fixnotification";
 
 		internal static IntPtr java_class_handle;
 		internal static IntPtr class_ref {
