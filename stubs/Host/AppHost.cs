@@ -62,14 +62,14 @@ namespace Host
                 Activity.ContentViewSet += hook;
                 try
                 {
-                    activity.Create(null);
+                    activity.PerformCreate(null);
                 }
                 finally
                 {
                     Activity.ContentViewSet -= hook;
                 }
-                activity.Stop();
-                activity.Destroy();
+                activity.PerformStop();
+                activity.PerformDestroy();
                 // The process ends with the app on a phone; here the game is let go on this
                 // thread, not by the finalizer, so that another can run after it.
                 if (game != null) game.Dispose();
@@ -99,8 +99,8 @@ namespace Host
             if (!_started)
             {
                 _started = true;
-                _activity.Start();
-                _activity.Resume();
+                _activity.PerformStart();
+                _activity.PerformResume();
             }
 
             FeedMouse();

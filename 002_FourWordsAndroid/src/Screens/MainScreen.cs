@@ -6,7 +6,6 @@ using FourWordsLibrary.Views;
 using Microsoft.Xna.Framework;
 using FourWordsLibrary.Controllers;
 using FourWordsAndroid.Utils;
-using Activity = Android.App.Activity;
 using GlobalEngineAndroid.Helpers;
 
 using GlobalEngine.MsgBoxUtils;
@@ -85,7 +84,7 @@ namespace FourWordsAndroid.Screens
 
         public void HandleBackKeyPress()
         {
-            ((Activity)Microsoft.Xna.Framework.Game.Activity).MoveTaskToBack(true);
+            Microsoft.Xna.Framework.Game.Activity.MoveTaskToBack(true);
         }
     }
 }

@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Net;
 using GlobalEngineAndroid.Helpers;
 using Microsoft.Xna.Framework;
-using Activity = Android.App.Activity;
 
 namespace FourWordsAndroid.Utils
 {
@@ -20,7 +19,7 @@ namespace FourWordsAndroid.Utils
             {
                 var intent = new Intent(Intent.ActionView);
                 intent.SetData(Uri.Parse("https://www.facebook.com/soldaza"));
-                ((Activity)Microsoft.Xna.Framework.Game.Activity).StartActivity(intent);
+                Microsoft.Xna.Framework.Game.Activity.StartActivity(intent);
                 return true;
             }
             return false;

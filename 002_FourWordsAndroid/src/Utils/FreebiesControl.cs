@@ -9,7 +9,6 @@ using FourWordsLibrary.Utils;
 using FourWordsLibrary.Views;
 using GlobalEngineAndroid.Helpers;
 using Microsoft.Xna.Framework;
-using Activity = Android.App.Activity;
 
 namespace FourWordsAndroid.Utils
 {
@@ -41,7 +40,7 @@ namespace FourWordsAndroid.Utils
                 // A market: link is opened by the Play Store app rather than a browser.
                 intent.SetData(Android.Net.Uri.Parse("market://details?id=com.zenrolio.picwords"));
 
-                ((Activity)Microsoft.Xna.Framework.Game.Activity).StartActivity(intent);
+                Microsoft.Xna.Framework.Game.Activity.StartActivity(intent);
 
                 return true;
             }

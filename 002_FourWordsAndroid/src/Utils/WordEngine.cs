@@ -28,7 +28,7 @@ namespace FourWordsAndroid.Utils
             this.NetworkHelper = new NetworkHelper(activity1);
             var assetLocator =
                 new AssetLocator(
-                    PackManager.LevelPack.Levels.Select((Func<Level, string>) ((level) => (level).Id)).ToList());
+                    PackManager.LevelPack.Levels.Select(level => level.Id).ToList());
             this.AssetManager = new AssetManager(assetLocator, Content);
             this.AdControl= new AdControlAndroid(this, this.AssetManager.LoadKey<SoundEffect>("Click"));
             MessageBox.Initialize(AssetManager.LoadKey<SpriteFont>("RegularFont"), this);

@@ -71,9 +71,9 @@ namespace Android.App
         {
             Action leaveAndReturn = () =>
             {
-                Stop();
-                Start();
-                Resume();
+                PerformStop();
+                PerformStart();
+                PerformResume();
             };
             var looper = System.Threading.SynchronizationContext.Current;
             if (looper != null)
@@ -83,11 +83,11 @@ namespace Android.App
         }
 
         // The host stand-in drives the lifecycle through these, as Android does.
-        public void Create(Bundle savedInstanceState) { OnCreate(savedInstanceState); }
-        public void Start() { OnStart(); }
-        public void Resume() { OnResume(); }
-        public void Stop() { OnStop(); }
-        public void Destroy() { OnDestroy(); }
+        public void PerformCreate(Bundle savedInstanceState) { OnCreate(savedInstanceState); }
+        public void PerformStart() { OnStart(); }
+        public void PerformResume() { OnResume(); }
+        public void PerformStop() { OnStop(); }
+        public void PerformDestroy() { OnDestroy(); }
         public void DeliverActivityResult(int requestCode, Result resultCode, Intent data) { OnActivityResult(requestCode, resultCode, data); }
     }
 

@@ -225,7 +225,7 @@ namespace FourWordsAndroid.HintStoreController
 
                     var id = _hintBuyRequest.SelectedItem.Id;
                     // Each request takes the next value of the shared static RequestId.
-                    var task = _hintStoreControl._gameStore.BillingService.SendRequest<Response>(new Buy(id, GameStore.RequestId++, "inapp", ""))
+                    _hintStoreControl._gameStore.BillingService.SendRequest<Response>(new Buy(id, GameStore.RequestId++, "inapp", ""))
                                                            .ContinueWith(r =>
                                                                                 {
                                                                                     // Response code 7 is treated like success: the item
