@@ -15,7 +15,7 @@ using BoundingBox = GlobalEngine.Base.BoundingBox;
 namespace FourWords.Tests.App
 {
     [Collection("Game")]
-    public class MainMenuJobTests
+    public class MainMenuTests
     {
         private static MainView View(AppDriver app)
         {
@@ -89,7 +89,7 @@ namespace FourWords.Tests.App
         [Fact]
         public void FreebiesOpenTheirLinksGiveThreeHintsOnceAndThenClose()
         {
-            PlayJobTests.Returning(0, 0);
+            GameScreenTests.Returning(0, 0);
             var seen = new List<string>();
             AppDriver app = null;
             AppDriver.Play(a => FreebiesJob(app = a, seen));

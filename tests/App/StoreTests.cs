@@ -14,7 +14,7 @@ using Xunit;
 namespace FourWords.Tests.App
 {
     [Collection("Game")]
-    public class StoreJobTests
+    public class StoreTests
     {
         private static HintStoreView View(AppDriver app)
         {
@@ -48,7 +48,7 @@ namespace FourWords.Tests.App
         [Fact]
         public void TheStoreShowsThePacksAnswersUnpaidRestoresAndCloses()
         {
-            PlayJobTests.Returning(0, 0);
+            GameScreenTests.Returning(0, 0);
             var seen = new List<string>();
             AppDriver.Play(app => Store(app, seen), 6000);
             if (!NetworkInterface.GetIsNetworkAvailable())

@@ -14,18 +14,18 @@ using Xunit;
 namespace FourWords.Tests.App
 {
     [Collection("Game")]
-    public class ProgressJobTests
+    public class ProgressTests
     {
         private static string Snapshot(AppDriver app)
         {
-            return string.Join(" ", PlayJobTests.Words(app).Select(w =>
+            return string.Join(" ", GameScreenTests.Words(app).Select(w =>
                 w + ":" + string.Concat(Enumerable.Range(0, w.Length).Select(i => w.IsLetterLocked(i) ? "L" : "-"))));
         }
 
         [Fact]
         public void APartSolvedLevelIsKeptAfterBackAndAfterTheAppStopsAndStarts()
         {
-            PlayJobTests.Returning(1, 0);
+            GameScreenTests.Returning(1, 0);
             var seen = new List<string>();
             AppDriver.Play(app => Leave(app, seen));
             AppDriver.Play(app => Resume(app, seen));
@@ -36,33 +36,33 @@ namespace FourWords.Tests.App
 
         private static IEnumerable Leave(AppDriver app, List<string> seen)
         {
-            yield return PlayJobTests.OpenGame(app);
-            yield return app.Tap(PlayJobTests.View(app).HintBtn.BoundingBox);
+            yield return GameScreenTests.OpenGame(app);
+            yield return app.Tap(GameScreenTests.View(app).HintBtn.BoundingBox);
             yield return app.TapButton("OK");
             seen.Add(Snapshot(app));
 
             // The on-screen back button, then the picture again: the same level as it was.
-            yield return app.Tap(PlayJobTests.View(app).BackBtn.BoundingBox);
+            yield return app.Tap(GameScreenTests.View(app).BackBtn.BoundingBox);
             yield return app.OnTop("MainScreen");
-            yield return PlayJobTests.OpenGame(app);
+            yield return GameScreenTests.OpenGame(app);
             seen.Add(Snapshot(app));
 
             yield return app.Back();
             yield return app.OnTop("MainScreen");
-            yield return PlayJobTests.OpenGame(app);
+            yield return GameScreenTests.OpenGame(app);
             seen.Add(Snapshot(app));
         }
 
         private static IEnumerable Resume(AppDriver app, List<string> seen)
         {
-            yield return PlayJobTests.OpenGame(app);
+            yield return GameScreenTests.OpenGame(app);
             seen.Add(Snapshot(app));
         }
 
         [Fact]
         public void AfterTheLastLevelTheGameIsOverAndResetStartsAgain()
         {
-            PlayJobTests.Returning(1, 3);
+            GameScreenTests.Returning(1, 3);
             var seen = new List<string>();
             AppDriver app = null;
             AppDriver.Play(a => GameOver(app = a, seen), 8000);
@@ -72,8 +72,8 @@ namespace FourWords.Tests.App
 
         private static IEnumerable GameOver(AppDriver app, List<string> seen)
         {
-            yield return PlayJobTests.OpenGame(app);
-            yield return PlayJobTests.SolveLevel(app);
+            yield return GameScreenTests.OpenGame(app);
+            yield return GameScreenTests.SolveLevel(app);
             var success = (InfoView)AppDriver.Get(AppDriver.Get(app.Top, "_levelSuccessView"), "InfoView");
             seen.Add(success.BtnText.Text);
             yield return app.Tap(success.Btn.BoundingBox);
@@ -112,7 +112,7 @@ namespace FourWords.Tests.App
         [Fact]
         public void AskFriendsPostsTheUnsolvedWords()
         {
-            PlayJobTests.Returning(0, 0);
+            GameScreenTests.Returning(0, 0);
             string[] unsolved = null;
             AppDriver app = null;
             AppDriver.Play(a => AskFriends(app = a, u => unsolved = u));
@@ -125,11 +125,11 @@ namespace FourWords.Tests.App
 
         private static IEnumerable AskFriends(AppDriver app, Action<string[]> unsolved)
         {
-            yield return PlayJobTests.OpenGame(app);
-            var words = PlayJobTests.Words(app);
-            yield return PlayJobTests.Solve(app, words[0]);
+            yield return GameScreenTests.OpenGame(app);
+            var words = GameScreenTests.Words(app);
+            yield return GameScreenTests.Solve(app, words[0]);
             unsolved(words.Where(w => !w.IsLocked).Select(w => w.ToString()).ToArray());
-            yield return app.Tap(PlayJobTests.View(app).FacebookBtn.BoundingBox);
+            yield return app.Tap(GameScreenTests.View(app).FacebookBtn.BoundingBox);
             if (!NetworkInterface.GetIsNetworkAvailable())
                 Assert.Equal(Consts.Get<string>("NoInternetMsg"), app.Message);
         }

@@ -7,12 +7,12 @@ using Xunit;
 namespace FourWords.Tests.App
 {
     [Collection("Game")]
-    public class BackJobTests
+    public class BackKeyTests
     {
         [Fact]
         public void BackSendsMainToTheBackgroundClosesMessagesAndLeavesGameOver()
         {
-            PlayJobTests.Returning(1, 3);
+            GameScreenTests.Returning(1, 3);
             var seen = new List<string>();
             AppDriver app = null;
             AppDriver.Play(a => Back(app = a, seen), 6000);
@@ -30,14 +30,14 @@ namespace FourWords.Tests.App
             yield return app.OnTop("MainScreen");
             seen.Add(app.Top.GetType().Name);
 
-            yield return PlayJobTests.OpenGame(app);
-            yield return app.Tap(PlayJobTests.View(app).HintBtn.BoundingBox);
+            yield return GameScreenTests.OpenGame(app);
+            yield return app.Tap(GameScreenTests.View(app).HintBtn.BoundingBox);
             yield return app.OnTop("MsgScreenAndroid");
             yield return app.Back();
             yield return app.OnTop("GameScreen");
             seen.Add("box closed, " + app.Engine.HintManager.HintsLeft + " hint");
 
-            yield return PlayJobTests.SolveLevel(app);
+            yield return GameScreenTests.SolveLevel(app);
             yield return app.Back();
             yield return app.OnTop("GameOverScreenAndroid");
             yield return app.Back();

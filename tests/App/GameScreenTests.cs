@@ -16,7 +16,7 @@ using Xunit;
 namespace FourWords.Tests.App
 {
     [Collection("Game")]
-    public class PlayJobTests
+    public class GameScreenTests
     {
         /// <summary>
         /// Saved data as after earlier plays: past the first launch, the tutorial seen, the given
