@@ -37,7 +37,7 @@ namespace FourWordsLibrary.Screens
             _engine = (WordEngineBase)engine;
             BoundingBox.Rectangle = _engine.ScreenSizeManager.ScreenSize;
 
-            _splashView = new SplashView(((WordEngineBase)engine).AssetManager, this);
+            _splashView = new SplashView(_engine.AssetManager, this);
             _splashControl = new SplashControl();
 
             // Loading waits until the screen becomes Active or Inactive, at which point its view
