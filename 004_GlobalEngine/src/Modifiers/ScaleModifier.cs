@@ -46,11 +46,11 @@ namespace GlobalEngine.Modifiers {
                 foreach (IScale target in EffectTargetTyped) {
                     // Adds what is still missing of the total, so the sum of all steps equals
                     // deltaTotal.
-                    Vector2 uravnotezeniNew = target.Scale + (deltaTotal - deltaCurrent);
+                    Vector2 balancedScale = target.Scale + (deltaTotal - deltaCurrent);
                     // Rounds to three decimals to remove float drift from many small steps, e.g.
                     // 1.4999998 becomes 1.5.
-                    uravnotezeniNew = new Vector2((float)Math.Round(uravnotezeniNew.X, 3), (float)Math.Round(uravnotezeniNew.Y, 3));
-                    target.Scale = uravnotezeniNew;
+                    balancedScale = new Vector2((float)Math.Round(balancedScale.X, 3), (float)Math.Round(balancedScale.Y, 3));
+                    target.Scale = balancedScale;
                 }
                 InvokeFinished();
             }
